@@ -27,6 +27,6 @@ public class SwitchImage : MonoBehaviour
 	/// </summary>
 	public int getSex()
 	{
-		return GetComponent<Image> ().sprite == sprite1 ? 1 : 0;
+		return GetComponent<Image> ().sprite == sprite1 ? 0 : 1;
 	}
 }
