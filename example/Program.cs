@@ -25,6 +25,7 @@ public static class Program
 				Scene.menu.Solo(true);
 				Host.Frame();
 				Scene.menu.Ad();
+				Host.Frame();
 				break;
 			case "site":
 				Scene.menu.Site();

@@ -115,7 +115,9 @@ public static class Scene
 		Box(spawnerObject, Vector3.zero, new Vector3(30, 1, 30)).isTrigger = true;
 		spawner = spawnerObject.AddComponent<ZombieSpawner>();
 		spawner.enabled = false;
-		GameObject decal = Host.Prefab(Make("Decal"));
+		GameObject decal = Make("Decal");
+		decal.AddComponent<Renderer>();
+		Host.Prefab(decal);
 		GameObject blood = Make("Blood");
 		blood.AddComponent<ParticleSystem>().duration = 0.5f;
 		blood.AddComponent<Bleeding>();
@@ -216,6 +218,7 @@ public static class Scene
 		Body(go);
 		Controls controls = go.AddComponent<Controls>();
 		controls.gender = gender;
+		controls.speed = 5;
 		controls.troncHaut = Make("Upper Body", go.transform, new Vector3(0, 1, 0)).transform;
 		controls.troncBas = Make("Lower Body", go.transform, new Vector3(0, 0.5f, 0)).transform;
 		controls.Bleed = Make("Bleed", go.transform).AddComponent<ParticleSystem>();

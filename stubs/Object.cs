@@ -16,6 +16,8 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object => (T)(Object)Host.Clone((GameObject)(Object)original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone((GameObject)original, position, rotation);
 
+		public static T[] FindObjectsOfType<T>() where T : Object => Host.objects.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+
 		internal Object CloneRaw() => (Object)MemberwiseClone();
 
 		// A destroyed object is equal to null, as in Unity.
