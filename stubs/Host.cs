@@ -13,8 +13,8 @@ namespace UnityEngine
 	{
 		/// <summary>The levels' builders, by index, as the host part registers them.</summary>
 		public static readonly List<Action> levels = new List<Action>();
-		/// <summary>The real time that each frame adds.</summary>
-		public static float frameStep = 0.02f;
+		// The real time that each frame adds.
+		const float frameStep = 0.02f;
 		public static bool quit;
 		public static int levelsLoaded;
 

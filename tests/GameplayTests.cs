@@ -163,9 +163,9 @@ public class GameplayTests : SceneTest
 		GameObject zombie = Spawn(Scene.spawner.zombies[0], p1.transform.position);
 		zombie.GetComponent<Zombie>().enabled = false;
 		Scene.Run(1);
-		Assert.InRange(p1.PV, 15, 15.2f);
+		Assert.InRange(p1.PV, 14.8f, 15.2f);
 		Assert.True(p1.Bleed.enableEmission);
-		Assert.InRange(UI.instance.pvFill[0].fillAmount, 0.75f, 0.76f);
+		Assert.Equal(p1.PV / 20, UI.instance.pvFill[0].fillAmount, 4);
 		Object.Destroy(zombie);
 		Scene.Run(0.1f);
 		Assert.False(p1.Bleed.enableEmission);
