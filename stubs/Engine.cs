@@ -19,9 +19,9 @@ namespace UnityEngine
 		public static int width = 800, height = 480;
 	}
 
-	public enum KeyCode { None, Return, Escape, A, D, Q, S, W, Z, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0, Mouse1, Mouse2 }
+	public enum KeyCode { Return, Escape, A, D, Q, S, W, Z, KeypadEnter, UpArrow, DownArrow, RightArrow, LeftArrow, Mouse0, Mouse1, Mouse2 }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended, Canceled }
 
 	public struct Touch
 	{

@@ -64,7 +64,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public GameObject gameObject;
-		public Collider collider;
 		public ContactPoint[] contacts;
 		public Vector3 relativeVelocity;
 	}
@@ -121,7 +120,7 @@ namespace UnityEngine
 			Vector3 normal = overlap.x <= overlap.y && overlap.x <= overlap.z ? new Vector3(away.x < 0 ? -1 : 1, 0, 0)
 				: overlap.y <= overlap.z ? new Vector3(0, away.y < 0 ? -1 : 1, 0) : new Vector3(0, 0, away.z < 0 ? -1 : 1);
 			Vector3 velocity = Velocity(receiver) - Velocity(other);
-			return new Collision { gameObject = other.gameObject, collider = other, relativeVelocity = velocity, contacts = new[] { new ContactPoint { point = (min + max) * 0.5f, normal = normal } } };
+			return new Collision { gameObject = other.gameObject, relativeVelocity = velocity, contacts = new[] { new ContactPoint { point = (min + max) * 0.5f, normal = normal } } };
 		}
 
 		static Vector3 Velocity(Collider c) => c.attachedRigidbody is Rigidbody body ? body.velocity : Vector3.zero;
