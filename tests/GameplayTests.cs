@@ -144,11 +144,21 @@ public class GameplayTests : SceneTest
 		Host.Frame();
 		Scene.menu.Solo();
 		Scene.PlayIntro();
+		foreach (GameObject zombie in GameObject.FindGameObjectsWithTag("Zombie"))
+			Object.Destroy(zombie);
+		Host.Frame();
+		Host.Frame();
 		Controls ai = Players[1];
+		Weapon weapon = ai.GetComponentInChildren<Weapon>();
+		weapon.clips = 2;
 		Vector3 aiStart = ai.transform.position;
 		Scene.Run(1);
+		Assert.Equal(aiStart, ai.transform.position);
+		Assert.Equal(2, weapon.clips);
+		Spawn(Scene.spawner.zombies[0], new Vector3(0, 0, 8));
+		Scene.Run(1);
 		Assert.True(Vector3.Distance(aiStart, ai.transform.position) > 0.1f);
-		Assert.True(ai.GetComponentInChildren<Weapon>().clips < 2);
+		Assert.True(weapon.clips < 2);
 	}
 
 	[Fact]
