@@ -99,8 +99,9 @@ namespace UnityEngine
 				LoadLevel(pendingLevel.Value);
 		}
 
-		// The scripts of the active objects of the running scene, in the order they were made.
-		static List<MonoBehaviour> Scripts() => objects.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+		// The active objects of the running scene, in the order they were made, and their scripts.
+		internal static List<GameObject> Active() => objects.Where(g => g.inScene && g.activeInHierarchy).ToList();
+		static List<MonoBehaviour> Scripts() => Active().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
 
 		internal static void Awaken(GameObject go)
 		{

@@ -16,7 +16,7 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original) where T : Object => (T)(Object)Host.Clone((GameObject)(Object)original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Host.Clone((GameObject)original, position, rotation);
 
-		public static T[] FindObjectsOfType<T>() where T : Object => Host.objects.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+		public static T[] FindObjectsOfType<T>() where T : Object => Host.Active().SelectMany(g => g.components.OfType<T>()).ToArray();
 
 		internal Object CloneRaw() => (Object)MemberwiseClone();
 
@@ -80,7 +80,7 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.objects.Where(g => g.inScene && g.tag == tag && g.activeInHierarchy).ToArray();
+		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Active().Where(g => g.tag == tag).ToArray();
 	}
 
 	public class Component : Object

@@ -75,9 +75,9 @@ namespace UnityEngine
 
 		internal static void Step(float dt)
 		{
-			foreach (Rigidbody body in Active().SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
+			foreach (Rigidbody body in Host.Active().SelectMany(g => g.GetComponents<Rigidbody>()).ToList())
 				body.Move(dt);
-			List<Collider> colliders = Active().SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
+			List<Collider> colliders = Host.Active().SelectMany(g => g.GetComponents<Collider>()).Where(c => c.enabled).ToList();
 			HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
@@ -106,8 +106,6 @@ namespace UnityEngine
 				}
 			contacts = touching;
 		}
-
-		static IEnumerable<GameObject> Active() => Host.objects.Where(g => g.inScene && g.activeInHierarchy).ToList();
 
 		// The collision as the receiver sees it: the contact in the middle of the overlap, its normal
 		// along the axis of least overlap, pointing toward the receiver.
