@@ -40,6 +40,10 @@ public class CNThrowableTouchpad : CNTouchpad
     {
         base.Update();
 
+        // While the finger is down the drag value is published as is.
+        if (this.IsCurrentlyTweaking)
+            return;
+
         // Squared length 0.001 means a length of about 0.03; at decay 0.9 a unit value gets there
         // in about 33 frames.
         if (this.CurrentAxisValues.sqrMagnitude <= 0.001f)

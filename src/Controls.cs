@@ -91,13 +91,13 @@ public class Controls : MonoBehaviour
 
 		if(GameJoltAPIManager.manager!=null)
 		{
-			// AddScore removes itself from AddCallback on the first reply, so a response starts
-			// the leaderboard only once.
-			GJAPI.Scores.AddCallback += AddScore;
-
 			// When the cheat was used, no score is posted.
 			if(!SelsaNiaCheatCode.cheater)
 			{
+				// AddScore removes itself from AddCallback on the first reply, so a response starts
+				// the leaderboard only once.
+				GJAPI.Scores.AddCallback += AddScore;
+
 				if(GameJoltAPIManager.manager.userName!=string.Empty)
 				{
 					GJAPI.Scores.Add(ZombieSpawner.instance.zombiesKilled+" "+scoresWords[Random.Range(0,scoresWords.Length)]+" "+scoresVerbs[Random.Range(0,scoresVerbs.Length)],(uint)ZombieSpawner.instance.zombiesKilled);
@@ -179,7 +179,7 @@ public class Controls : MonoBehaviour
 		{
 			cible=Input.GetAxis("Horizontal")*Vector3.right+Input.GetAxis("Vertical")*Vector3.forward;
 			Vector3 screenPos=Camera.main.WorldToScreenPoint(transform.position);
-			troncHaut.LookAt(new Vector3(Input.mousePosition.x-screenPos.x, troncHaut.position.y, Input.mousePosition.y-screenPos.y));
+			troncHaut.LookAt(new Vector3(transform.position.x+Input.mousePosition.x-screenPos.x, troncHaut.position.y, transform.position.z+Input.mousePosition.y-screenPos.y));
 		}
 		else if(controls==ControlsMode.Controller)
 		{

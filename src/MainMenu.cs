@@ -249,6 +249,7 @@ public class MainMenu : MonoBehaviour
 		//Si il y a eu une erreur
 		else if (result == ShowResult.Failed) {
 			adText.text = "Failed";
+			adButton.interactable = true;
 		} else if (result == ShowResult.Skipped) {
 			//Sinon si on a skip la pub on réactive le bouton.
 			adButton.interactable = true;

@@ -120,7 +120,8 @@ public class SelsaNiaCheatCode : MonoBehaviour
 				if(GameJoltAPIManager.manager!=null)
 					GameJoltAPIManager.manager.Achievement(19961);
 				cheater=true;
-				w.CheatCode();
+				if(w!=null)
+					w.CheatCode();
 			}
 			Invalid();
 		}

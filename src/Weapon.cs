@@ -117,7 +117,7 @@ public class Weapon : MonoBehaviour
 			//On joue
 			audio.Play ();
 			//En attendant la fin du son
-			yield return new WaitForSeconds (audio.clip.length * audio.pitch);
+			yield return new WaitForSeconds (audio.clip.length / audio.pitch);
 		}
 		//Puis on remet les clips à 2
 		clips = 2;

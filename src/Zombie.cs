@@ -135,7 +135,7 @@ public class Zombie : MonoBehaviour
 	void OnCollisionEnter(Collision c)
 	{
 		//Si c'est un ragdoll
-		if (c.gameObject.layer == 10) {
+		if (c.gameObject.layer == 9) {
 			//On vérifie la vélocité de l'impact.
 			if (c.relativeVelocity.magnitude > magnitudeCollisionKill) {
 				//Si elle est suffisante, on tue le zombie.

@@ -160,7 +160,7 @@ public class ZombieSpawner : MonoBehaviour {
 	IEnumerator SpawnZombie()
 	{
 		//On récupère une position aléatoire à l'intérieur de la collision.
-		Vector3 position = Vector3.right * Random.Range (-collider.bounds.extents.x, collider.bounds.extents.x)+Vector3.forward*Random.Range (-collider.bounds.extents.z, collider.bounds.extents.z);
+		Vector3 position = Vector3.right * Random.Range (collider.bounds.min.x, collider.bounds.max.x)+Vector3.forward*Random.Range (collider.bounds.min.z, collider.bounds.max.z);
 		//On instantie le pentacle.
 		GameObject pentacle = Instantiate (pentaclePrefab, position + Vector3.up * 0.05f, Quaternion.Euler(Vector3.right*90)) as GameObject;
 		//On lui ajoute une rotation aléatoire.
@@ -209,8 +209,9 @@ public class ZombieSpawner : MonoBehaviour {
 			pentacleMaterial.SetFloat ("_Cutoff", Mathf.Lerp (0.1f, 1, t));
 			yield return null;
 		}
-		//On détruit le pentacle pour libérer des ressources.
+		//On détruit le pentacle et son matériau pour libérer des ressources.
 		Destroy (pentacle);
+		Destroy (pentacleMaterial);
 	}
 
 

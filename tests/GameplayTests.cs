@@ -106,7 +106,7 @@ public class GameplayTests : SceneTest
 		PlayMulti();
 		Zombie zombie = Spawn(Scene.spawner.zombies[0], new Vector3(0, 0, 8)).GetComponent<Zombie>();
 		zombie.enabled = false;
-		GameObject ragdoll = new GameObject("Ragdoll") { layer = 10 };
+		GameObject ragdoll = new GameObject("Ragdoll") { layer = 9 };
 		ragdoll.transform.position = new Vector3(0, 1, 7.2f);
 		ragdoll.AddComponent<Collider>().size = new Vector3(0.3f, 0.3f, 0.3f);
 		Rigidbody body = ragdoll.AddComponent<Rigidbody>();
@@ -135,6 +135,9 @@ public class GameplayTests : SceneTest
 		Assert.True(p1.troncHaut.forward.z > 0.9f);
 		Assert.True(p2.transform.position.z < -0.3f);
 		Assert.True(p2.troncHaut.forward.x > 0.9f);
+		p1.transform.position = new Vector3(10, 0, 0);
+		Hold(2, () => Input.mousePosition = Camera.main.WorldToScreenPoint(p1.transform.position) + new Vector3(0, 15, 0));
+		Assert.True(p1.troncHaut.forward.z > 0.99f);
 		Press(KeyCode.Mouse0);
 		Hold(1, () => Input.buttonsDown.Add("JoyShoot"));
 		Assert.Equal(1, w1.clips);

@@ -45,12 +45,12 @@ public class TouchTests : SceneTest
 		CNThrowableTouchpad pad = Pad<CNThrowableTouchpad>();
 		Touches(Finger(TouchPhase.Began, 100, 100));
 		Touches(Finger(TouchPhase.Moved, 130, 100));
+		Assert.Equal(1f, pad.CurrentAxisValues.x, 4);
+		Touches();
 		Assert.Equal(0.9f, pad.CurrentAxisValues.x, 4);
 		Touches();
 		Assert.Equal(0.81f, pad.CurrentAxisValues.x, 4);
-		Touches();
-		Assert.Equal(0.729f, pad.CurrentAxisValues.x, 4);
-		Hold(31, () => { });
+		Hold(32, () => { });
 		Assert.Equal(Vector2.zero, pad.CurrentAxisValues);
 	}
 
