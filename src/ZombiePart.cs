@@ -14,7 +14,7 @@ public class ZombiePart : MonoBehaviour
 		//Si c'est le sol
 		if (c.gameObject.layer == 8) {
 			//On instantie un objet à la position d'impact.
-			GameObject go = Instantiate (this.go, new Vector3 (c.contacts [0].point.x,c.contacts[0].point.y, c.contacts [0].point.z), Quaternion.Euler (c.gameObject.transform.rotation.eulerAngles)) as GameObject;
+			GameObject go = Instantiate (this.go, c.contacts [0].point, c.gameObject.transform.rotation) as GameObject;
 			//On lui ajoute un peu de random
 			go.transform.localScale = Vector3.one * Random.Range (0.75f, 1.2f);
 			go.transform.localPosition += Vector3.back*0.15f ;
