@@ -46,7 +46,7 @@ public class Controls : MonoBehaviour
 	public ParticleSystem Bleed;
 	public ControlsMode controls;
 	private Weapon weapon;
-	private float pvMax;
+	private float inversePvMax;
 	private bool dead;
 	public string gender;
 	private bool scoreShown;
@@ -151,7 +151,7 @@ public class Controls : MonoBehaviour
 		weapon=GetComponentInChildren<Weapon>();
 		// Holds the reciprocal of the starting PV, so fillAmount is a fraction: 20 gives 0.05, and
 		// PV 15 then fills 0.75.
-		pvMax=1/PV;
+		inversePvMax=1/PV;
 		animator=GetComponent<Animator>();
 		rigidbody=GetComponent<Rigidbody>();
 		if(controls==ControlsMode.AI)
@@ -173,7 +173,7 @@ public class Controls : MonoBehaviour
 		// position.
 		UI.instance.pv[id].anchorMin=p;
 		UI.instance.pv[id].anchorMax=p;
-		UI.instance.pvFill[id].fillAmount=PV*pvMax;
+		UI.instance.pvFill[id].fillAmount=PV*inversePvMax;
 		cible=Vector3.zero;
 		if(controls==ControlsMode.Keyboard)
 		{
